@@ -369,7 +369,7 @@ public sealed class Wall : Recyclable<Wall> {
                 }
             } 
             
-            if(fragment0.GetColor() != Ball.GetSystemColor()) {
+            if(fragment1.GetColor() != Ball.GetSystemColor()) {
                 if(Neuron.GetCurrentRun().perfectsInARow < 3 || !spinning) {
                     return CollisionType.WrongColor;
                 }
