@@ -40,18 +40,20 @@ public sealed class Neuron : MonoBehaviour, ContinueWapper.IContinueListener {
         for(int i = 0; i < walls.Length; ++i) {
             Wall wall = Recyclable<Wall>.Get();
             wall.SetZ((i + 1) * Parameters.WALL_DISTANCE);
+            // Populate shuffles the colours it is given.
+            Color[] palette = (Color[])Parameters.COLORS.Clone();
 
             if(i % 4 == 0) {
-                dominant = Parameters.COLORS[Random.Range(0, Parameters.COLORS.Length)];
+                dominant = palette[Random.Range(0, palette.Length)];
                 wall.Populate(null, dominant, false, false);
             } else if(i % 4 == 1) {
-                angle = wall.Populate((Color[])Parameters.COLORS.Clone(), dominant, false, false);
+                angle = wall.Populate(palette, dominant, false, false);
             } else if(i % 4 == 2) {
                 // Turned so that its dominant span sits where the previous ring's does.
-                float own = wall.Populate((Color[])Parameters.COLORS.Clone(), dominant, false, true);
+                float own = wall.Populate(palette, dominant, false, true);
                 wall.Chain(angle - own + wall.transform.eulerAngles.z, 1);
             } else {
-                wall.Populate((Color[])Parameters.COLORS.Clone(), dominant, true, false);
+                wall.Populate(palette, dominant, true, false);
             }
 
             walls[i] = wall;
