@@ -45,11 +45,11 @@ public class BaseDataPerfs : AbsPerfs {
     }
 
     /// <summary>
-    /// Keeps the run of consecutive play days. Each day is stored once, written with the current
-    /// culture's date text.
+    /// Keeps the run of consecutive play days. Each day is stored once, written month first with the
+    /// invariant culture's date text, whatever the device's culture.
     /// </summary>
     void setPlayTime() {
-        string dateNow = DateTime.Now.Date.ToString();
+        string dateNow = DateTime.Now.Date.ToString(System.Globalization.CultureInfo.InvariantCulture);
         string[] playDays = GetStringArray(PREF_KEY_CONTINUITY_PLAY_DATA,null);
         if (playDays == null) {
             playDays = new string[1];

@@ -376,14 +376,14 @@ public sealed class Wall : Recyclable<Wall> {
             }
         }
 
-        // The run is grown both ways from the hit slot, matching fragment1's colour. i0 ends
-        // inclusive and i1 ends exclusive.
+        // The run is grown both ways from the hit slot, matching fragment1's colour, up to the
+        // whole ring. i0 ends inclusive and i1 ends exclusive.
         int center = i0;
 
         i0--;
         
         WallFragment sameAsI0_2 = fragments[Mod(i0, fragments.Length)];
-        while(sameAsI0_2 != null && sameAsI0_2.GetColor() == fragment1.GetColor()) {
+        while(i1 - i0 < fragments.Length && sameAsI0_2 != null && sameAsI0_2.GetColor() == fragment1.GetColor()) {
             i0--;
             sameAsI0_2 = fragments[Mod(i0, fragments.Length)];
         }
@@ -392,7 +392,7 @@ public sealed class Wall : Recyclable<Wall> {
         i1++;
 
         WallFragment sameAsI1_2 = fragments[Mod(i1, fragments.Length)];
-        while(sameAsI1_2 != null && sameAsI1_2.GetColor() == fragment1.GetColor()) {
+        while(i1 - i0 < fragments.Length && sameAsI1_2 != null && sameAsI1_2.GetColor() == fragment1.GetColor()) {
             i1++;
             sameAsI1_2 = fragments[Mod(i1, fragments.Length)];
         }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -30,20 +31,28 @@ public sealed class ProgressTests {
         Assert.InRange(perfs.getLastPlayTime(), Common.getTimesTamp() - 2, Common.getTimesTamp());
     }
 
-    [Fact]
-    public void DaysInARowGrowDayByDayAndStartAgainAfterAGap() {
-        DateTime today = DateTime.Now.Date;
-        StoreDays(today.AddDays(-2), today.AddDays(-1));
-        perfs.setLastPlayTime();
-        perfs.setLastPlayTime();
-        Assert.Equal(3, perfs.getContinuityPlayDayCount());
+    [Theory]
+    [InlineData("")]
+    [InlineData("en-GB")]
+    public void DaysInARowGrowDayByDayAndStartAgainAfterAGap(string deviceCulture) {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo(deviceCulture);
+        try {
+            DateTime today = DateTime.Now.Date;
+            StoreDays(today.AddDays(-2), today.AddDays(-1));
+            perfs.setLastPlayTime();
+            perfs.setLastPlayTime();
+            Assert.Equal(3, perfs.getContinuityPlayDayCount());
 
-        StoreDays(today.AddDays(-3), today.AddDays(-2));
-        perfs.setLastPlayTime();
-        Assert.Equal(1, perfs.getContinuityPlayDayCount());
+            StoreDays(today.AddDays(-3), today.AddDays(-2));
+            perfs.setLastPlayTime();
+            Assert.Equal(1, perfs.getContinuityPlayDayCount());
+        } finally {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     private static void StoreDays(params DateTime[] days) {
-        PlayerPrefs.SetString("pref_key_continuity_play_data", string.Join("\n", days.Select(day => day.ToString())));
+        PlayerPrefs.SetString("pref_key_continuity_play_data", string.Join("\n", days.Select(day => day.ToString(CultureInfo.InvariantCulture))));
     }
 }

@@ -66,6 +66,14 @@ public sealed class WallTests : IDisposable {
     }
 
     [Fact]
+    public void AStillRingOfOneColourBreaksOnItsColour() {
+        Wall wall = Ring(new[] { RED }, false, 0f);
+        Neuron.ColorChanged(RED);
+
+        Assert.Equal(Wall.CollisionType.RightColor, wall.Collides(1f, false));
+    }
+
+    [Fact]
     public void ASpinningRingIsPassedInAGap() {
         // One colour spins in slots 0 to 49; slot 75 is a gap.
         Wall wall = Ring(new[] { RED }, true, 90f);
