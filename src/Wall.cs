@@ -291,11 +291,11 @@ public sealed class Wall : Recyclable<Wall> {
         if(perfectStar != null) {
             // Folds the angle so 350 and 10 both give 10. Perfect means within 14 degrees of zero
             // either way.
-            float angle3 = perfectStar.transform.eulerAngles.z % 360f;
-            if(angle3 > 180f) {
-                angle3 = 360f - angle3;
+            float starAngle = perfectStar.transform.eulerAngles.z % 360f;
+            if(starAngle > 180f) {
+                starAngle = 360f - starAngle;
             }
-            perfect = Mathf.Abs(angle3) <= 14f;
+            perfect = Mathf.Abs(starAngle) <= 14f;
         } else {
             perfect = false;
         }
@@ -306,10 +306,10 @@ public sealed class Wall : Recyclable<Wall> {
 
         angle = 2f * angle - angle0;
         
-        float one0f = 1f / 3.6f;
+        float slotsPerDegree = 1f / 3.6f;
         // Mod keeps negative angles in 0..99.
-        int i0 = Mod(Mathf.RoundToInt(angle * one0f), fragments.Length);
-        int i1 = Mod(Mathf.RoundToInt(angle0 * one0f), fragments.Length);
+        int i0 = Mod(Mathf.RoundToInt(angle * slotsPerDegree), fragments.Length);
+        int i1 = Mod(Mathf.RoundToInt(angle0 * slotsPerDegree), fragments.Length);
         
         WallFragment fragment0 = fragments[i0];
         WallFragment fragment1 = fragments[i1];
@@ -432,24 +432,24 @@ public sealed class Wall : Recyclable<Wall> {
         
         // 3 points in fever (streak of 3 or more), 2 during a streak, otherwise 1, each times
         // Level. Level 4 in fever shows "FEVER +12".
-        int pointOne;
+        int basePoints;
         if(Neuron.GetCurrentRun().perfectsInARow >= 3) {
-            pointOne = 3;
+            basePoints = 3;
         } else if(Neuron.GetCurrentRun().perfectsInARow > 0) {
-            pointOne = 2;
+            basePoints = 2;
         } else {
-            pointOne = 1;
+            basePoints = 1;
         }
         
-        Neuron.GetCurrentRun().score += pointOne * Level.Get();
+        Neuron.GetCurrentRun().score += basePoints * Level.Get();
         
         PointsDisplay display = Recyclable<PointsDisplay>.Get();
         if(Neuron.GetCurrentRun().perfectsInARow >= 3) {
-            display.SetText($"FEVER +{pointOne * Level.Get()}");
+            display.SetText($"FEVER +{basePoints * Level.Get()}");
         } else if(Neuron.GetCurrentRun().perfectsInARow > 0) {
-            display.SetText($"PERFECT +{pointOne * Level.Get()}");
+            display.SetText($"PERFECT +{basePoints * Level.Get()}");
         } else {
-            display.SetText($"+{pointOne * Level.Get()}");
+            display.SetText($"+{basePoints * Level.Get()}");
         }
         
         if(perfect) {
