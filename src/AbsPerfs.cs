@@ -68,8 +68,7 @@ public class AbsPerfs
     {
         if (PlayerPrefs.HasKey(key))
         {
-            int @int = PlayerPrefs.GetInt(key, 0);
-            return @int == 1;
+            return PlayerPrefs.GetInt(key, 0) == 1;
         }
         return defValue;
     }
