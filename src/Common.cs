@@ -2,13 +2,13 @@ using System;
 
 public class Common {
     public static string getTimestampToString() {
-        return Convert.ToInt64(getTimesTamp()).ToString();
+        return getTimestamp().ToString();
     }
 
     /// <summary>
     /// Seconds since the Unix epoch in UTC. Convert.ToInt64 rounds to the nearest second.
     /// </summary>
-    public static long getTimesTamp() {
+    public static long getTimestamp() {
         return Convert.ToInt64((DateTime.UtcNow - new
             DateTime(1970, 1, 1, 0, 0, 0, 0)).TotalSeconds);
     }

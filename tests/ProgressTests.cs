@@ -28,7 +28,7 @@ public sealed class ProgressTests {
 
         perfs.setLastPlayTime();
 
-        Assert.InRange(perfs.getLastPlayTime(), Common.getTimesTamp() - 2, Common.getTimesTamp());
+        Assert.InRange(perfs.getLastPlayTime(), Common.getTimestamp() - 2, Common.getTimestamp());
     }
 
     [Theory]
